@@ -198,6 +198,8 @@ namespace UnityEngine {
 			}
 		}
 
+		public int childCount { get { return children.Count; } }
+
 		public Transform GetChild (int index) {
 			return children[index];
 		}
