@@ -62,7 +62,7 @@ public static class GameScene {
 		stage.Drop = Make<AudioSource>("Drop", stageObj);
 	}
 
-	public static GameObject Make (string name, GameObject parent, float x = 0, float y = 0) {
+	public static GameObject Make (string name, GameObject parent = null, float x = 0, float y = 0) {
 		GameObject obj = new GameObject(name);
 		if (parent != null) {
 			obj.transform.SetParent(parent.transform);
@@ -71,7 +71,7 @@ public static class GameScene {
 		return obj;
 	}
 
-	public static T Make<T> (string name, GameObject parent, float x = 0, float y = 0) where T : Component, new() {
+	public static T Make<T> (string name, GameObject parent = null, float x = 0, float y = 0) where T : Component, new() {
 		return Make(name, parent, x, y).AddComponent<T>();
 	}
 }

@@ -1,13 +1,14 @@
 using UnityEngine;
 using Xunit;
+using static GameScene;
 
 public class GameOverTests {
 
 	static GameOverManager Build (NetworkReachability network) {
 		TestScene.Load(() => {
-			GameOverManager panel = TestScene.Make<GameOverManager>("Game Over");
-			panel.BlackPanel = TestScene.Make<Animator>("Black Panel");
-			TestScene.Make<Admob_Runner>("Ads").rewardedVideoId = "video";
+			GameOverManager panel = Make<GameOverManager>("Game Over");
+			panel.BlackPanel = Make<Animator>("Black Panel");
+			Make<Admob_Runner>("Ads").rewardedVideoId = "video";
 		});
 		Application.internetReachability = network;
 		Engine.Frame();

@@ -1,31 +1,32 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class Stage2Tests {
 
 	static Stage_2 Build () {
 		TestScene.New();
-		Stage_2 stage = TestScene.Make<Stage_2>("Stage 2");
+		Stage_2 stage = Make<Stage_2>("Stage 2");
 		stage.ProductTable = new GameObject[6];
 		stage.ProductPlate = new GameObject[6];
 		for (int i = 0; i < 6; i++) {
-			stage.ProductTable[i] = TestScene.Make("Product " + i, null, -4, i);
+			stage.ProductTable[i] = Make("Product " + i, null, -4, i);
 			stage.ProductPlate[i] = TestScene.Hidden("On Plate " + i);
 			stage.ProductPlate[i].transform.position = new Vector2(2, 0);
 		}
-		stage.PlateTransform = TestScene.Make("Plate", null, 2, 0).transform;
+		stage.PlateTransform = Make("Plate", null, 2, 0).transform;
 		stage.starManager = TestScene.Stars(stage.gameObject, 2);
-		stage.ProgressBar = TestScene.Make<Image>("Bar", TestScene.Make<Animator>("Progress").gameObject);
-		stage.sliderEnd = TestScene.Make<Slider>("Slider");
+		stage.ProgressBar = Make<Image>("Bar", Make<Animator>("Progress").gameObject);
+		stage.sliderEnd = Make<Slider>("Slider");
 		stage.Mixer = TestScene.Hidden("Mixer");
 		stage.Mixer.AddComponent<Animator>();
-		stage.Testo = TestScene.Make<Image>("Dough", null, 2, -3);
+		stage.Testo = Make<Image>("Dough", null, 2, -3);
 		stage.Testo.color = new Color(0.5f, 0.5f, 0.5f, 1);
 		stage.CompliteObj = TestScene.Hidden("Complete");
-		stage.Drag = TestScene.Make<AudioSource>("Drag");
-		stage.Drop = TestScene.Make<AudioSource>("Drop");
-		stage.MixTesto = TestScene.Make<AudioSource>("Mix");
+		stage.Drag = Make<AudioSource>("Drag");
+		stage.Drop = Make<AudioSource>("Drop");
+		stage.MixTesto = Make<AudioSource>("Mix");
 		Engine.Frame();
 		return stage;
 	}

@@ -1,50 +1,51 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class Stage4Tests {
 
 	static Stage_4 Build () {
 		TestScene.New();
-		Stage_4 stage = TestScene.Make<Stage_4>("Stage 4");
-		stage.particle = TestScene.Make<ParticleSystem>("Particle");
-		stage.PlateObj = TestScene.Make<Animator>("Batter").gameObject;
+		Stage_4 stage = Make<Stage_4>("Stage 4");
+		stage.particle = Make<ParticleSystem>("Particle");
+		stage.PlateObj = Make<Animator>("Batter").gameObject;
 		stage.transPlate = new Transform[2];
 		stage.Plate = new Transform[2];
 		stage.PlateInOven = new Transform[2];
 		stage.ConturPlateAnim = new Animator[2];
 		stage.AnimCake = new Animator[2];
 		for (int i = 0; i < 2; i++) {
-			Image pour = TestScene.Make<Image>("Pour " + i, null, i * 4 - 2, 0);
+			Image pour = Make<Image>("Pour " + i, null, i * 4 - 2, 0);
 			pour.color = new Color(1, 1, 1, 0);
 			stage.transPlate[i] = pour.transform;
-			stage.Plate[i] = TestScene.Make("Pan " + i, null, i * 4 - 2, -3).transform;
-			TestScene.Make("Batter", stage.Plate[i].gameObject);
+			stage.Plate[i] = Make("Pan " + i, null, i * 4 - 2, -3).transform;
+			Make("Batter", stage.Plate[i].gameObject);
 			TestScene.Hidden("Cake", stage.Plate[i].gameObject);
 			stage.PlateInOven[i] = TestScene.Hidden("Pan In Oven " + i).transform;
 			stage.PlateInOven[i].position = new Vector2(i * 2 - 1, 3);
-			stage.ConturPlateAnim[i] = TestScene.Make<Animator>("Contour " + i);
-			stage.AnimCake[i] = TestScene.Make<Animator>("Cake " + i);
+			stage.ConturPlateAnim[i] = Make<Animator>("Contour " + i);
+			stage.AnimCake[i] = Make<Animator>("Cake " + i);
 		}
-		stage.OtherAnim = TestScene.Make<Animator>("Other");
-		stage.DoorsOven = new GameObject[] { TestScene.Make("Closed Oven"), TestScene.Hidden("Open Oven") };
+		stage.OtherAnim = Make<Animator>("Other");
+		stage.DoorsOven = new GameObject[] { Make("Closed Oven"), TestScene.Hidden("Open Oven") };
 		foreach (GameObject door in stage.DoorsOven) {
 			door.AddComponent<AudioSource>();
 		}
-		stage.ProgressSlider = TestScene.Make<Slider>("Slider");
-		stage.HandleSliderImage = TestScene.Make<Image>("Handle");
+		stage.ProgressSlider = Make<Slider>("Slider");
+		stage.HandleSliderImage = Make<Image>("Handle");
 		stage.HandleSliderSprite = new Sprite[] { new Sprite(), new Sprite() };
-		stage.HotAnimator = TestScene.Make<Animator>("Hot");
+		stage.HotAnimator = Make<Animator>("Hot");
 		stage.HotAnimator.gameObject.AddComponent<Image>();
-		stage.SmokeParicle = TestScene.Make<ParticleSystem>("Smoke");
-		stage.AllTestoImage = new Image[] { TestScene.Make<Image>("Testo") };
+		stage.SmokeParicle = Make<ParticleSystem>("Smoke");
+		stage.AllTestoImage = new Image[] { Make<Image>("Testo") };
 		stage.AllTestoImage[0].color = new Color(1, 1, 1, 0.5f);
 		stage.LevelCompliteObj = TestScene.Hidden("Complete");
 		stage.GameOverObj = TestScene.Hidden("Game Over");
-		stage.Drag = TestScene.Make<AudioSource>("Drag");
-		stage.Drop = TestScene.Make<AudioSource>("Drop");
-		stage.Pour = TestScene.Make<AudioSource>("Pour");
-		stage.OvenWorkSound = TestScene.Make<AudioSource>("Oven");
+		stage.Drag = Make<AudioSource>("Drag");
+		stage.Drop = Make<AudioSource>("Drop");
+		stage.Pour = Make<AudioSource>("Pour");
+		stage.OvenWorkSound = Make<AudioSource>("Oven");
 		return stage;
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class Stage5Tests {
 
@@ -9,7 +10,7 @@ public class Stage5Tests {
 	}
 
 	static Image[] Creams (string name, float y) {
-		Image[] creams = { TestScene.Make<Image>(name + " 0", null, 0, y), TestScene.Make<Image>(name + " 1", null, 2, y) };
+		Image[] creams = { Make<Image>(name + " 0", null, 0, y), Make<Image>(name + " 1", null, 2, y) };
 		foreach (Image cream in creams) {
 			cream.color = new Color(1, 1, 1, 0);
 		}
@@ -18,23 +19,23 @@ public class Stage5Tests {
 
 	static Stage_5 Build () {
 		TestScene.New();
-		Stage_5 stage = TestScene.Make<Stage_5>("Stage 5");
+		Stage_5 stage = Make<Stage_5>("Stage 5");
 		TestScene.Stars(stage.gameObject, 5);
-		stage.Knifes = new GameObject[] { TestScene.Make("Knife 0", null, -4, -3), TestScene.Make("Knife 1", null, -3, -3) };
+		stage.Knifes = new GameObject[] { Make("Knife 0", null, -4, -3), Make("Knife 1", null, -3, -3) };
 		stage.Creams = Creams("Cream", 1);
 		stage.CreamsMini = Creams("Mini Cream", -2);
-		stage.Plates = new GameObject[] { TestScene.Make<Animator>("Big Cake").gameObject, TestScene.Hidden("Small Cake") };
+		stage.Plates = new GameObject[] { Make<Animator>("Big Cake").gameObject, TestScene.Hidden("Small Cake") };
 		stage.Plates[1].AddComponent<Animator>();
-		stage.ShadowsKnife = new GameObject[] { TestScene.Make("Shadow 0"), TestScene.Make("Shadow 1") };
-		stage.ProgressSlider = TestScene.Make<Slider>("Slider");
-		stage.progressLine = TestScene.Make<Image>("Line", TestScene.Make<Animator>("Progress").gameObject);
+		stage.ShadowsKnife = new GameObject[] { Make("Shadow 0"), Make("Shadow 1") };
+		stage.ProgressSlider = Make<Slider>("Slider");
+		stage.progressLine = Make<Image>("Line", Make<Animator>("Progress").gameObject);
 		stage.LevelCompliteObj = TestScene.Hidden("Complete");
 		stage.BigCakeStage6 = Hidden("Big Cake 6");
 		stage.BigCakeStage7 = Hidden("Big Cake 7");
 		stage.SmallCakeStage6 = Hidden("Small Cake 6");
 		stage.SmallCakeStage7 = Hidden("Small Cake 7");
-		stage.Drug = TestScene.Make<AudioSource>("Drag");
-		stage.Pour = TestScene.Make<AudioSource>("Pour");
+		stage.Drug = Make<AudioSource>("Drag");
+		stage.Pour = Make<AudioSource>("Pour");
 		Engine.Frame();
 		return stage;
 	}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class Stage6Tests {
 
@@ -10,21 +11,21 @@ public class Stage6Tests {
 	/// </summary>
 	static Stage_6 Build () {
 		TestScene.New();
-		GameObject canvas = TestScene.Make("Canvas");
+		GameObject canvas = Make("Canvas");
 		canvas.transform.localScale = new Vector3(0.005f, 0.005f, 1);
-		Stage_6 stage = TestScene.Make<Stage_6>("Stage 6", canvas);
-		stage.Crab = TestScene.Make("Crab", canvas);
+		Stage_6 stage = Make<Stage_6>("Stage 6", canvas);
+		stage.Crab = Make("Crab", canvas);
 		stage.Crab.transform.localPosition = new Vector2(0, 400);
-		GameObject hook = TestScene.Make("Hook", stage.Crab, 0, 2);
-		stage.SmallShortcake = TestScene.Make<Animator>("Small Cake", hook).gameObject;
+		GameObject hook = Make("Hook", stage.Crab, 0, 2);
+		stage.SmallShortcake = Make<Animator>("Small Cake", hook).gameObject;
 		stage.SmallShortcake.transform.localPosition = new Vector2(0, -320);
-		GameObject stand = TestScene.Make<Animator>("Stand", canvas).gameObject;
-		stage.BigShortcake = TestScene.Make("Big Cake", stand, 0, -2).transform;
-		stage.ClickCircle = TestScene.Make<Image>("Circle");
+		GameObject stand = Make<Animator>("Stand", canvas).gameObject;
+		stage.BigShortcake = Make("Big Cake", stand, 0, -2).transform;
+		stage.ClickCircle = Make<Image>("Circle");
 		stage.ClickCircle.gameObject.AddComponent<Animator>();
 		stage.ClickCircle.fillAmount = 0;
 		stage.CompliteObj = TestScene.Hidden("Complete");
-		stage.Drug = TestScene.Make<AudioSource>("Drop");
+		stage.Drug = Make<AudioSource>("Drop");
 		Engine.Frame();
 		return stage;
 	}

@@ -1,37 +1,38 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class Stage7Tests {
 
 	static Stage_7 Build () {
 		TestScene.New();
-		Stage_7 stage = TestScene.Make<Stage_7>("Stage 7");
+		Stage_7 stage = Make<Stage_7>("Stage 7");
 		stage.gameObject.AddComponent<Animator>();
 		TestScene.Stars(stage.gameObject, 7);
 		stage.Jewell = new GameObject[16];
 		for (int i = 0; i < 16; i++) {
-			stage.Jewell[i] = TestScene.Make<Image>("Jewel " + i, null, -5, 0).gameObject;
+			stage.Jewell[i] = Make<Image>("Jewel " + i, null, -5, 0).gameObject;
 		}
 		stage.SpriteJewel = new Sprite[7];
 		for (int i = 0; i < 7; i++) {
 			stage.SpriteJewel[i] = new Sprite();
 		}
-		stage.ImageJewell = TestScene.Make<Image>("Jewel Choice");
+		stage.ImageJewell = Make<Image>("Jewel Choice");
 		stage.ImageJewell.gameObject.AddComponent<Animator>();
 		stage.ContinueButton = TestScene.Hidden("Continue");
-		stage.particle = TestScene.Make<ParticleSystem>("Particle");
+		stage.particle = Make<ParticleSystem>("Particle");
 		stage.CompliteObj = TestScene.Hidden("Complete");
-		stage.MaskJewell = TestScene.Make("Treat", null, 0, 1).transform;
-		stage.MaskForABite = TestScene.Make("Bite Mask", null, 0, -2).transform;
-		stage.BiteObj = TestScene.Make<Image>("Bite", null, -5, -5).gameObject;
-		stage.slider = TestScene.Make<Slider>("Slider");
-		stage.fillAmountBar = TestScene.Make<Image>("Bar");
-		stage.progressAnim = TestScene.Make<Animator>("Progress");
-		stage.Drug = TestScene.Make<AudioSource>("Drag");
-		stage.Drop = TestScene.Make<AudioSource>("Drop");
-		stage.Star = TestScene.Make<AudioSource>("Star");
-		stage.BitSound = TestScene.Make<AudioSource>("Bite Sound");
+		stage.MaskJewell = Make("Treat", null, 0, 1).transform;
+		stage.MaskForABite = Make("Bite Mask", null, 0, -2).transform;
+		stage.BiteObj = Make<Image>("Bite", null, -5, -5).gameObject;
+		stage.slider = Make<Slider>("Slider");
+		stage.fillAmountBar = Make<Image>("Bar");
+		stage.progressAnim = Make<Animator>("Progress");
+		stage.Drug = Make<AudioSource>("Drag");
+		stage.Drop = Make<AudioSource>("Drop");
+		stage.Star = Make<AudioSource>("Star");
+		stage.BitSound = Make<AudioSource>("Bite Sound");
 		Engine.Frame();
 		return stage;
 	}
@@ -85,7 +86,7 @@ public class Stage7Tests {
 
 		// A later launch: the saved preference keeps hints off.
 		GlobalData.isTutorial = 1;
-		TutorialManager later = TestScene.Make<TutorialManager>("Later Tutorial");
+		TutorialManager later = Make<TutorialManager>("Later Tutorial");
 		later.TutAnim = later.gameObject.AddComponent<Animator>();
 		Engine.Frame();
 		later.PlayTutorial(1);

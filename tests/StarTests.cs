@@ -1,12 +1,13 @@
 using UnityEngine;
 using Xunit;
+using static GameScene;
 
 public class StarTests {
 
 	static (Stage_3, Star_Manager) Build (int numberStage) {
 		TestScene.New();
-		Stage_3 stage = TestScene.Make<Stage_3>("Stage 3");
-		Star_Manager stars = TestScene.Stars(TestScene.Make("Stars"), numberStage);
+		Stage_3 stage = Make<Stage_3>("Stage 3");
+		Star_Manager stars = TestScene.Stars(Make("Stars"), numberStage);
 		Engine.Frame();
 		return (stage, stars);
 	}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static GameScene;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -46,14 +47,6 @@ static class TestScene {
 
 	public static T Find<T> () where T : UnityEngine.Object {
 		return UnityEngine.Object.FindObjectOfType<T>();
-	}
-
-	public static GameObject Make (string name, GameObject parent = null, float x = 0, float y = 0) {
-		return GameScene.Make(name, parent, x, y);
-	}
-
-	public static T Make<T> (string name, GameObject parent = null, float x = 0, float y = 0) where T : Component, new() {
-		return GameScene.Make<T>(name, parent, x, y);
 	}
 
 	public static GameObject Hidden (string name, GameObject parent = null) {
