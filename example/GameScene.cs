@@ -10,19 +10,19 @@ public static class GameScene {
 	public const string Name = "Game";
 
 	public static void Build () {
-		Make<Camera>("Main Camera", null).transform.position = new Vector3(0, 0, -10);
-		Animator blackPanel = Make<Animator>("Black Panel", null);
+		Make<Camera>("Main Camera").transform.position = new Vector3(0, 0, -10);
+		Animator blackPanel = Make<Animator>("Black Panel");
 
-		TutorialManager tutorial = Make<TutorialManager>("Tutorial", null);
+		TutorialManager tutorial = Make<TutorialManager>("Tutorial");
 		tutorial.TutAnim = tutorial.gameObject.AddComponent<Animator>();
 		tutorial.HandAnim = Make<Animator>("Hand", tutorial.gameObject);
 		tutorial.HandAnim.gameObject.SetActive(false);
 
 		// Stage 1 starts hidden; the loading screen opens it.
-		GameObject stageObj = Make("Stage 1", null);
+		GameObject stageObj = Make("Stage 1");
 		stageObj.SetActive(false);
 
-		LoadingManager loading = Make<LoadingManager>("Loading Window", null);
+		LoadingManager loading = Make<LoadingManager>("Loading Window");
 		loading.LoadingWindow = loading.gameObject;
 		loading.Stage1 = stageObj;
 		loading.NoNetwork = Make("No Network", loading.gameObject);

@@ -37,7 +37,6 @@ public static class Program {
 			Engine.Frame();
 			Engine.Mouse(slot, false);
 			Engine.Frames(10);
-			frame += 11;
 		}
 		while (!stage.CompliteObj.activeSelf && frame++ < maxFrames) {
 			Engine.Frame();

@@ -85,7 +85,8 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Routine routine in routines.ToArray()) {
-				if (routine.due <= time && (!IsLive(routine.owner) || !Step(routine))) {
+				// As in Unity, a disabled script's coroutines go on; a deactivated object's stop.
+				if (routine.due <= time && (routine.owner == null || !routine.owner.gameObject.activeInHierarchy || !Step(routine))) {
 					routines.Remove(routine);
 				}
 			}
