@@ -358,7 +358,7 @@ public class Stage_4 : MonoBehaviour
             numberPlate = number;
             ConturPlateAnim[number].Play("Open");
             Drag.Play();
-        } else if (_stage == 5)
+        } else if (_stage == 5 && PlateInOven[number].gameObject.activeSelf)
         {
             targetPlate = Plate[number].gameObject;
             targetPlate.SetActive(true);

@@ -50,9 +50,9 @@ public class Star_Manager : MonoBehaviour {
 						GameObject starGO = starTransform[i].gameObject;
 						// After removal, continue skips the move step, and the next star slides
 						// into index i and is skipped this frame.
-						starTransform.Remove(starTransform[i]);
-						secondPath.Remove(secondPath[i]);
-						posList.Remove(posList[i]);
+						starTransform.RemoveAt(i);
+						secondPath.RemoveAt(i);
+						posList.RemoveAt(i);
 						Destroy(starGO);
 						SliderEnd.GetComponent<Animator>().Play("Impact");
 

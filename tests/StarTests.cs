@@ -34,4 +34,18 @@ public class StarTests {
 		Assert.Equal("Impact", stars.SliderEnd.GetComponent<Animator>().state);
 		Assert.Equal(0, stage._score);
 	}
+
+	[Fact]
+	public void AStarArrivingBeforeAnEarlierOneLeavesItOnItsWay () {
+		(Stage_3 stage, Star_Manager stars) = Build(3);
+		stars.SpawnStar(new Vector2(-95, 5), 1);
+		Transform earlier = stars.transform.GetChild(0);
+		Engine.Frames(30);
+		stars.SpawnStar(new Vector2(5, 5), 2);
+		stars.transform.GetChild(1).position = new Vector2(-1000, 5);
+		TestScene.Run(() => stage._score > 0, 60);
+		float distance = Vector2.Distance(earlier.position, stars.SliderEnd.position);
+		Engine.Frame();
+		Assert.True(Vector2.Distance(earlier.position, stars.SliderEnd.position) < distance);
+	}
 }
