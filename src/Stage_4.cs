@@ -72,7 +72,7 @@ public class Stage_4 : MonoBehaviour
 
         for (int i = 0; i < startPos.Length; i++)
         {
-            startPos[i] = Plate[i].transform.position;
+            startPos[i] = Plate[i].position;
         }
 
         for (int i = 0; i < AllTestoImage.Length; i++)

@@ -183,7 +183,7 @@ public class Stage_5 : MonoBehaviour
         if (Pour.isPlaying)
             Pour.Stop();
 
-        Destroy(target.gameObject);
+        Destroy(target);
         stage = 1;
         tManager.PlayTutorial(20);
         Plates[0].GetComponent<Animator>().Play("Close");
@@ -202,7 +202,7 @@ public class Stage_5 : MonoBehaviour
         {
             // Works on a copy parented to this object; the original is hidden, so each knife can
             // be picked only once.
-            target = Instantiate(Knifes[number].gameObject);
+            target = Instantiate(Knifes[number]);
             Knifes[number].SetActive(false);
             numberSelected = number;
             ShadowsKnife[number].SetActive(false);
